@@ -17,6 +17,10 @@ public enum CharSkinColor : int
 	Black = 2,
 }
 
+/// <summary>
+/// Hugging has no behavior in Character.Update, and Hurt and Shot are only left once their timer
+/// runs out.
+/// </summary>
 public enum CharStatus : int
 {
 	Idle = 0,

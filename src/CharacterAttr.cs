@@ -1,11 +1,3 @@
-public enum CharSex { Male, Female };
-public enum CharSkinColor { White, Dark, Black };
-public enum CharHairStyle { Hair1, Hair2, Hair3, Hair4 };
-public enum CharHairColor { Black, Brown, Blonde, Orange, Grey };
-public enum CharAccessory { None, Type1, Type2 };
-public enum CharGlasses { None, Type1, Type2, Type3 };
-public enum CharClothColor { Blue, Green, Pink, Grey, Yellow, Orange, Purple, Red, Brown };
-
 // Contains the attributes that defines a character
 // Together, they form the character's seed
 public class CharacterAttr
