@@ -60,8 +60,9 @@ public static class Example {
 		}
 		
 		Live("Characters");
+		// The floor's collider reaches the horizon, so every missed arrow lands.
 		GameObject floor = Live("Floor");
-		floor.AddComponent<Collider>().size = new Vector3(2000, 1, 2000);
+		floor.AddComponent<Collider>().size = new Vector3(1e6f, 1, 1e6f);
 		floor.transform.position = new Vector3(0, -0.5f, 0);
 		
 		GameObject duke = Live("Duke");

@@ -106,4 +106,89 @@ public class GameTests {
 		Assert.True(crowd.Count(c => System.Math.Abs(c.transform.rotation.eulerAngles.y - headings[System.Array.IndexOf(crowd, c)]) > 1) > 20);
 		Assert.All(crowd, c => Assert.Equal(1.3f, c.transform.position.y, 0.001f));
 	}
+	
+	[Fact]
+	public void ShotArrowCarriesTheWheelsColourSoundsAndExplodes() {
+		NewGame();
+		Renderer tip = GameObject.Find("DukeArrowTip").renderer;
+		foreach (string step in new[] { "down 0 1 0", "down 0 0 1", "down 1 0 0", "up 0 0 1", "up 0 1 0" }) {
+			string[] rgb = step.Split(' ');
+			Example.Do("scroll " + rgb[0]);
+			Assert.Equal(new Color(float.Parse(rgb[1]), float.Parse(rgb[2]), float.Parse(rgb[3])), tip.material.color);
+		}
+		StringWriter console = new StringWriter();
+		System.Console.SetOut(console);
+		Character target = Loner();
+		target.transform.position = new Vector3(0, 1.3f, -40);
+		Example.Do("aim " + target.gameObject.name);
+		Example.Do("fire");
+		System.Console.SetOut(new StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
+		Assert.Matches("sound arrow[123]", console.ToString());
+		GameObject arrow = GameObject.Find("arrow(Clone)");
+		Assert.Equal(new Color(0, 1, 0), arrow.transform.GetChild(0).particleSystem.startColor);
+		Example.Do("wait 0.1");
+		Assert.True(arrow == null);
+		GameObject explosion = GameObject.Find("explosion(Clone)");
+		Assert.Equal(new Color(0, 1, 0), explosion.particleSystem.startColor);
+		Assert.True((explosion.transform.position - target.transform.position).magnitude < 1.5f);
+		Example.Do("wait 1");
+		Assert.Null(GameObject.Find("explosion(Clone)"));
+	}
+	
+	[Fact]
+	public void BothPartnersInOneColourMatchScoreAndMakeRoomForANewCouple() {
+		NewGame();
+		Character[] couple = (Character[])game.GetCouples()[1].Clone();
+		Shoot(couple[0]);
+		Assert.True(couple[0].isMatched);
+		Assert.Equal(0, couple[0].loveColorIndex);
+		Material icon = couple[0].transform.FindChild("icon").renderer.material;
+		Assert.Equal("iconShot", icon.mainTexture.name);
+		Assert.Equal(new Color(1, 0, 0), icon.color);
+		Assert.Contains("texture heartShot (x:0.00, y:140.00", Example.Show());
+		
+		float timer = game.GetTimer();
+		Shoot(couple[1]);
+		Assert.Contains("label \"30 - Matched !\"", Example.Show());
+		Assert.InRange(game.GetScore(), 1000 + 100 * (timer - 0.2f), 1000 + 100 * timer);
+		Assert.InRange(game.GetTimer(), timer + 29.8f, timer + 30);
+		Assert.Equal(44, Crowd().Length);
+		Assert.Equal("iconMatched", couple[0].transform.FindChild("icon").renderer.material.mainTexture.name);
+		Example.Do("wait 2.5");
+		Assert.Equal(0.5f, couple[1].renderer.material.color.a, 0.05f);
+		Example.Do("wait 2.6");
+		Assert.True(couple[0] == null && couple[1] == null);
+		Assert.Equal(42, Crowd().Length);
+		Assert.True(game.GetCouples()[1][0] != null && game.GetCouples()[1][1] != null);
+		Assert.Contains("texture heartCouple (x:80.00, y:182.00", Example.Show());
+	}
+	
+	[Fact]
+	public void WrongCharacterOrColourCostsFourSeconds() {
+		NewGame();
+		Character[][] couples = game.GetCouples();
+		Assert.Equal(4, Penalty(Loner()), 0.05f);
+		Assert.Contains("label \"-4 - Wrong character !\"", Example.Show());
+		Shoot(couples[0][0]);
+		Example.Do("scroll down");
+		Assert.Equal(4, Penalty(couples[0][1]), 0.05f);
+		Assert.False(couples[0][1].isMatched);
+		Example.Do("scroll up");
+		Assert.Equal(4, Penalty(couples[2][1]), 0.05f);
+		Assert.False(couples[2][1].isMatched);
+		Assert.Contains("label \"-4 - Wrong color !\"", Example.Show());
+	}
+	
+	[Fact]
+	public void IconOverAShotCharacterTurnsEachFrame() {
+		NewGame();
+		Character partner = game.GetCouples()[0][0];
+		Shoot(partner);
+		Transform icon = partner.transform.FindChild("icon");
+		for (int i = 0; i < 3; i++) {
+			Quaternion before = icon.localRotation;
+			Example.Do("wait 0.01");
+			Assert.NotEqual(before, icon.localRotation);
+		}
+	}
 }
