@@ -49,6 +49,20 @@ public class GameTests {
 		return before - game.GetTimer() - 0.1f - 3f / 60;
 	}
 	
+	// Matches the first couple in red, from a new game.
+	int Match() {
+		Example.Do("click New game");
+		Character[] couple = (Character[])game.GetCouples()[0].Clone();
+		Shoot(couple[0]);
+		Shoot(couple[1]);
+		Assert.True(game.GetScore() > 1000);
+		return game.GetScore();
+	}
+	
+	static string TopScores() {
+		return string.Join("|", Engine.screen.SkipWhile(line => !line.Contains("Top Scores")).Skip(1).Select(line => line.Split('"')[1]));
+	}
+	
 	Character Loner() {
 		Character[][] couples = game.GetCouples();
 		return Crowd().First(c => couples.All(couple => !couple.Contains(c)));
@@ -190,5 +204,94 @@ public class GameTests {
 			Example.Do("wait 0.01");
 			Assert.NotEqual(before, icon.localRotation);
 		}
+	}
+	
+	[Fact]
+	public void HudShowsGaugeClockScorePortraitsAndFadingMessages() {
+		NewGame();
+		Character[] couple = game.GetCouples()[0];
+		Shoot(Loner());
+		Shoot(couple[0]);
+		Example.Do("scroll down");
+		Shoot(couple[1]);
+		string[] screen = Example.Show().Split('\n');
+		Assert.StartsWith("texture gaugeFrame", screen[0]);
+		Assert.StartsWith("texture gaugeFill (x:948.00, y:763.00, width:76.00, height:-243.00)", screen[1]);
+		Assert.Matches("^label \"1 : [0-5][0-9]\"", screen[2]);
+		Assert.StartsWith("label \"-4 - Wrong color !\" (x:312.00, y:50.00", screen[5]);
+		Assert.StartsWith("label \"-4 - Wrong character !\" (x:312.00, y:70.00", screen[7]);
+		Assert.True(float.Parse(screen[7].Split(' ')[^1].TrimEnd(')')) < float.Parse(screen[5].Split(' ')[^1].TrimEnd(')')));
+		Assert.Contains("label \"00000000\"", screen[9]);
+		CharacterAttr attr = couple[0].GetAttributes();
+		string[] layers = screen.Where(line => line.Contains("(x:0.00, y:10.00, width:80.00")).ToArray();
+		Assert.StartsWith("texture skin" + attr.skinColor + attr.sex, layers[0]);
+		Assert.EndsWith(couple[0].transform.FindChild("clothes").renderer.material.color.ToString(), layers[1]);
+		Assert.Contains("texture hair" + attr.sex + ((int)attr.hairStyle + 1) + " (x:0.00, y:10.00, width:80.00, height:99.00) "
+			+ couple[0].transform.FindChild("hair").renderer.material.color, layers);
+		Assert.Equal(6, Engine.screen.Count(line => line.Contains("width:80.00, height:99.00) RGBA(1.000, 1.000, 1.000, 1.000)") && line.Contains("texture skin")));
+		Assert.StartsWith("texture cursor", Engine.screen.Last());
+		Example.Do("wait 3");
+		Assert.DoesNotContain("Wrong", Example.Show());
+	}
+	
+	[Fact]
+	public void JetpackLiftsWhileTheGaugeLastsAndRefills() {
+		NewGame();
+		Transform duke = GameObject.Find("Duke").transform;
+		Example.Do("jump 2");
+		Assert.Equal(9.5f, duke.position.y, 0.1f);
+		Assert.Contains("texture gaugeFill (x:948.00, y:763.00, width:76.00, height:-81.00)", Example.Show());
+		Example.Do("jump 2");
+		Assert.Equal(13.5f, duke.position.y, 0.1f);
+		Example.Do("wait 5");
+		Assert.Equal(1.5f, duke.position.y);
+		Assert.Contains("height:-243.00", Example.Show());
+		Assert.All(Crowd(), c => Assert.Equal(1.3f, c.transform.position.y, 0.001f));
+	}
+	
+	[Fact]
+	public void EscapePausesControlsCrowdAndClockThenResumes() {
+		NewGame();
+		Example.Do("wait 5");
+		Example.Do("key escape");
+		Assert.Contains("button \"New game\"", Example.Show());
+		float timer = game.GetTimer();
+		string crowd = string.Join(" ", Crowd().Select(c => c.transform.position));
+		Transform duke = GameObject.Find("Duke").transform;
+		Example.Do("aim " + Loner().gameObject.name);
+		Example.Do("fire");
+		Example.Do("jump 1");
+		Example.Do("wait 2");
+		Assert.Equal(timer, game.GetTimer());
+		Assert.Equal(crowd, string.Join(" ", Crowd().Select(c => c.transform.position)));
+		Assert.Equal(Quaternion.identity, duke.rotation);
+		Assert.Equal(1.5f, duke.position.y);
+		Assert.Null(GameObject.Find("arrow(Clone)"));
+		Example.Do("key escape");
+		Assert.DoesNotContain("button", Example.Show());
+		Assert.Equal(timer, game.GetTimer());
+		Example.Do("wait 1");
+		Assert.Equal(timer - 1, game.GetTimer(), 0.05f);
+		Assert.NotEqual(crowd, string.Join(" ", Crowd().Select(c => c.transform.position)));
+	}
+	
+	[Fact]
+	public void GameOverSavesTheScoreInOrderAndTheNextStartShowsIt() {
+		Start("90000|500");
+		int score = Match();
+		Example.Do("wait 130");
+		Assert.Equal("90000|" + score + "|500", TopScores());
+		Example.Do("click New game");
+		Example.Do("wait 91");
+		Assert.Equal("90000|" + score + "|500", PlayerPrefs.GetString("scores"));
+		
+		Start("90000|80000|70000|60000|50000");
+		score = Match();
+		Example.Do("wait 130");
+		Assert.Equal("90000|80000|70000|60000|50000|" + score, TopScores());
+		Match();
+		Example.Do("wait 130");
+		Restart();
+		Assert.Equal("90000|80000|70000|60000|50000|" + score, TopScores());
 	}
 }
