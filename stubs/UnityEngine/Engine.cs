@@ -92,6 +92,7 @@ namespace UnityEngine {
 		// Each body falls and moves; the first collider of another object that its path reaches stops it and
 		// gets it OnCollisionEnter. Colliders are boxes of their size around their object's position.
 		static void Physics(List<GameObject> live, float seconds) {
+			List<Collider> colliders = live.ConvertAll(go => go.GetComponent<Collider>()).FindAll(c => c != null);
 			foreach (GameObject go in live) {
 				Rigidbody body = go.GetComponent<Rigidbody>();
 				if (body == null) {
@@ -103,10 +104,10 @@ namespace UnityEngine {
 				int steps = (int)System.Math.Ceiling(path.magnitude / 0.1f);
 				for (int i = 1; i <= steps; i++) {
 					go.transform.position = from + path * ((float)i / steps);
-					GameObject hit = live.Find(other => other != go && Touches(other.GetComponent<Collider>(), go.transform.position));
+					Collider hit = colliders.Find(c => c.gameObject != go && Touches(c, go.transform.position));
 					if (hit != null) {
 						body.velocity = new Vector3(0, 0, 0);
-						go.components.ForEach(c => (c as MonoBehaviour)?.Send("OnCollisionEnter", new Collision { gameObject = hit }));
+						go.components.ForEach(c => (c as MonoBehaviour)?.Send("OnCollisionEnter", new Collision { gameObject = hit.gameObject }));
 						break;
 					}
 				}
@@ -114,9 +115,6 @@ namespace UnityEngine {
 		}
 		
 		static bool Touches(Collider collider, Vector3 point) {
-			if (collider == null) {
-				return false;
-			}
 			Vector3 d = point - collider.transform.position;
 			Vector3 size = collider.size;
 			return System.Math.Abs(d.x) <= size.x / 2 && System.Math.Abs(d.y) <= size.y / 2 && System.Math.Abs(d.z) <= size.z / 2;
