@@ -71,6 +71,7 @@ public class Character : MonoBehaviour {
 			if (timer <= 0) {
 				if (isMatched && loveTarget != null) {
 					status = CharStatus.Running;
+					timer = runningTime;
 				} else {
 					timer = NewAction();
 				}
@@ -111,7 +112,7 @@ public class Character : MonoBehaviour {
 		angle = Random.Range(0, 360);
 		// Picks the turn direction by stepping the shortest-path lerp a small way and checking
 		// whether it increases the angle.
-		rotDir = Mathf.LerpAngle(oldAngle, angle, 1f / rotSpeed) - oldAngle > 1 ? 1 : -1;
+		rotDir = Mathf.LerpAngle(oldAngle, angle, 1f / rotSpeed) - oldAngle > 0 ? 1 : -1;
 
 		status = CharStatus.Moving;
 		return 4 + Random.value * 5;
@@ -159,9 +160,10 @@ public class Character : MonoBehaviour {
 		/*** ROTATION CALCULATION ***/
 		if (rotDir != 0) {
 			float change = rotDir * rotSpeed * Time.deltaTime;
-			// Stops on the target heading instead of overshooting it, then sets rotDir to 0 so
-			// turning ends until the next NewAction.
-			if (angle > curAngle && curAngle + change > angle || angle < curAngle && curAngle + change < angle) {
+			// Stops on the target heading once it is within this step, on either side of 0/360,
+			// instead of overshooting it, then sets rotDir to 0 so turning ends until the next
+			// NewAction.
+			if (Mathf.Abs(Mathf.DeltaAngle(curAngle, angle)) <= Mathf.Abs(change)) {
 				transform.Rotate(Vector3.up, angle - curAngle);
 				rotDir = 0;
 			} else {

@@ -148,8 +148,9 @@ public class Game : MonoBehaviour {
 			if (timer <= 0) {
 				if (score > 0) {
 					bool scoreAdded = false;
-					// Inserts before the first lower score to keep the list descending. A score
-					// lower than all the others is appended only while fewer than 6 are stored.
+					// Inserts before the first lower score to keep the list descending, dropping
+					// what falls past 6. A score lower than all the others is appended only while
+					// fewer than 6 are stored.
 					for (int i = 0; i < scores.Count; i++) {
 						if (score > int.Parse(scores[i])) {
 							scores.Insert(i, score.ToString());
@@ -159,6 +160,9 @@ public class Game : MonoBehaviour {
 					}
 					if (!scoreAdded && scores.Count < 6) {
 						scores.Add(score.ToString());
+					}
+					if (scores.Count > 6) {
+						scores.RemoveRange(6, scores.Count - 6);
 					}
 					
 					PlayerPrefs.SetString("scores", string.Join("|", scores.ToArray()));

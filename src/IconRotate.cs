@@ -18,9 +18,9 @@ public class IconRotate : MonoBehaviour
 		Vector3 camPos = camTrans.position;
 		Vector3 pos = transform.position;
 		
-		angle = gameObject.transform.rotation.y + transform.parent.rotation.y;
+		angle = gameObject.transform.localRotation.eulerAngles.y + transform.parent.rotation.eulerAngles.y;
 
-		float ang = Mathf.Atan( (camPos.z - pos.z) / (camPos.x - pos.x) );
+		float ang = Mathf.Atan2( camPos.x - pos.x, camPos.z - pos.z ) * Mathf.Rad2Deg;
 		transform.Rotate(Vector3.up, ang - angle);
 	}
 }

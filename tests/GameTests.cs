@@ -115,7 +115,17 @@ public class GameTests {
 		Character[] crowd = Crowd();
 		Vector3[] before = crowd.Select(c => c.transform.position).ToArray();
 		float[] headings = crowd.Select(c => c.transform.rotation.eulerAngles.y).ToArray();
-		Example.Do("wait 8");
+		// Each turn, the degrees turned one way without a stop, takes the short way round.
+		float[] last = (float[])headings.Clone(), turn = new float[crowd.Length];
+		for (int frame = 0; frame < 480; frame++) {
+			Example.Do("wait 0.0167");
+			for (int i = 0; i < crowd.Length; i++) {
+				float heading = crowd[i].transform.rotation.eulerAngles.y, step = ((heading - last[i]) % 360 + 540) % 360 - 180;
+				turn[i] = step * turn[i] > 0 ? turn[i] + step : step;
+				Assert.InRange(turn[i], -180.5f, 180.5f);
+				last[i] = heading;
+			}
+		}
 		Assert.True(crowd.Count(c => (c.transform.position - before[System.Array.IndexOf(crowd, c)]).magnitude > 4) > 20);
 		Assert.True(crowd.Count(c => System.Math.Abs(c.transform.rotation.eulerAngles.y - headings[System.Array.IndexOf(crowd, c)]) > 1) > 20);
 		Assert.All(crowd, c => Assert.Equal(1.3f, c.transform.position.y, 0.001f));
@@ -199,10 +209,13 @@ public class GameTests {
 		Character partner = game.GetCouples()[0][0];
 		Shoot(partner);
 		Transform icon = partner.transform.FindChild("icon");
+		// However its character walks and turns, each frame turns it to face the camera.
 		for (int i = 0; i < 3; i++) {
-			Quaternion before = icon.localRotation;
-			Example.Do("wait 0.01");
-			Assert.NotEqual(before, icon.localRotation);
+			partner.transform.Rotate(0, 100, 0);
+			partner.transform.position = new Vector3(10 * i - 10, 1.3f, -30);
+			Example.Do("wait 0.0167");
+			Vector3 d = GameObject.Find("Main Camera").transform.position - icon.position;
+			Assert.InRange((icon.rotation.eulerAngles.y - System.Math.Atan2(d.x, d.z) * 180 / System.Math.PI + 540) % 360 - 180, -2, 2);
 		}
 	}
 	

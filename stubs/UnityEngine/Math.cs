@@ -123,6 +123,8 @@ namespace UnityEngine {
 	}
 	
 	public static class Mathf {
+		public const float Rad2Deg = (float)(180 / System.Math.PI);
+		
 		public static float Sin(float f) {
 			return (float)System.Math.Sin(f);
 		}
@@ -131,8 +133,12 @@ namespace UnityEngine {
 			return (float)System.Math.Cos(f);
 		}
 		
-		public static float Atan(float f) {
-			return (float)System.Math.Atan(f);
+		public static float Abs(float f) {
+			return System.Math.Abs(f);
+		}
+		
+		public static float Atan2(float y, float x) {
+			return (float)System.Math.Atan2(y, x);
 		}
 		
 		public static int FloorToInt(float f) {
@@ -143,13 +149,15 @@ namespace UnityEngine {
 			return (int)System.Math.Round(f);
 		}
 		
+		// The shortest turn from current to target, in (-180, 180].
+		public static float DeltaAngle(float current, float target) {
+			float delta = ((target - current) % 360 + 360) % 360;
+			return delta > 180 ? delta - 360 : delta;
+		}
+		
 		// Interpolates along the shortest way round the circle.
 		public static float LerpAngle(float a, float b, float t) {
-			float delta = ((b - a) % 360 + 360) % 360;
-			if (delta > 180) {
-				delta -= 360;
-			}
-			return a + delta * System.Math.Max(0, System.Math.Min(1, t));
+			return a + DeltaAngle(a, b) * System.Math.Max(0, System.Math.Min(1, t));
 		}
 	}
 	
