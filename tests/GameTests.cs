@@ -211,9 +211,11 @@ public class GameTests {
 		Transform icon = partner.transform.FindChild("icon");
 		// However its character walks and turns, each frame turns it to face the camera.
 		for (int i = 0; i < 3; i++) {
+			Quaternion before = icon.localRotation;
 			partner.transform.Rotate(0, 100, 0);
 			partner.transform.position = new Vector3(10 * i - 10, 1.3f, -30);
 			Example.Do("wait 0.0167");
+			Assert.NotEqual(before, icon.localRotation);
 			Vector3 d = GameObject.Find("Main Camera").transform.position - icon.position;
 			Assert.InRange((icon.rotation.eulerAngles.y - System.Math.Atan2(d.x, d.z) * 180 / System.Math.PI + 540) % 360 - 180, -2, 2);
 		}
