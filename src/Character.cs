@@ -173,9 +173,8 @@ public class Character : MonoBehaviour {
 		
 		/*** MOVEMENT CALCULATION ***/
 		float rot = transform.rotation.eulerAngles.y;
-		// 0.017453292 converts degrees to radians, so the character walks along its own forward
-		// direction in the XZ plane.
-		Vector3 directionVector = new Vector3(Mathf.Sin( rot * 0.017453292F ), 0, Mathf.Cos( rot * 0.017453292F ));
+		// Walks along its own forward direction in the XZ plane.
+		Vector3 directionVector = new Vector3(Mathf.Sin( rot * Mathf.Deg2Rad ), 0, Mathf.Cos( rot * Mathf.Deg2Rad ));
 		motor.movement.velocity = directionVector * moveSpeed;
 	}
 	
