@@ -147,11 +147,7 @@ public class Character : MonoBehaviour {
 	}
 	
 	protected void DoMoving() {
-		float curAngle;
-		
-		Quaternion rota = transform.rotation;
-		Vector3 q = rota.eulerAngles;
-		curAngle = q.y;
+		float curAngle = transform.rotation.eulerAngles.y;
 		
 		if (status == CharStatus.Running) {
 			Debug.Log(curAngle + " " + angle);
