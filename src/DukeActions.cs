@@ -59,12 +59,12 @@ public class DukeActions : MonoBehaviour {
 			// CREATE ARROW
 			if (force > 0) {
 				GameObject arrow = (GameObject)Instantiate(refArrow);
-	                Quaternion arrawRot = camTrans.rotation;
-	                arrow.transform.rotation = arrawRot;
-				Vector3 arrowPos = camTrans.position + (arrawRot * startOffset);
+	                Quaternion arrowRot = camTrans.rotation;
+	                arrow.transform.rotation = arrowRot;
+				Vector3 arrowPos = camTrans.position + (arrowRot * startOffset);
 				arrow.transform.position = arrowPos; 
 				
-				Vector3 arrowForce = arrawRot * new Vector3( 0, 0, this.force);
+				Vector3 arrowForce = arrowRot * new Vector3( 0, 0, this.force);
 				arrow.GetComponent<Rigidbody>().AddForce( arrowForce, ForceMode.Impulse );
 			
 				Arrow a = arrow.GetComponent<Arrow>();
