@@ -137,7 +137,7 @@ public class CharacterFactory : MonoBehaviour
 		// Setup it's accessory
 		if (attr.accessory > 0) {
 			if (attr.sex == CharSex.Male) {
-				// Accessories are 2 per sex (Type1, Type2), so the index is accessory-1 + sex*2.
+				// Accessories are 2 per sex (values 1 and 2), so the index is accessory-1 + sex*2.
 				// Male accessories take the hair color, female ones the cloth color.
 				GameObject charAccessory = (GameObject)Instantiate(accessories[(int)attr.accessory-1+((int)attr.sex)*2]);
 				charAccessory.name = "accessory";
@@ -154,7 +154,7 @@ public class CharacterFactory : MonoBehaviour
 		
 		// Setup it's glasses
 		if (attr.glasses > 0) {
-			// Glasses None gets no object, so Type1 to Type3 map to indices 0 to 2.
+			// Glasses None gets no object, so Regular to EyePatch map to indices 0 to 2.
 			GameObject charGlasses = (GameObject)Instantiate(glasses[(int)attr.glasses-1]);
 			charGlasses.name = "glasses";
 			charGlasses.transform.parent = obj.transform;
