@@ -173,7 +173,7 @@ public static class Example {
 	}
 	
 	static float Turn(float from, double radians) {
-		return (float)((radians * 180 / System.Math.PI - from) % 360 + 540) % 360 - 180;
+		return Mathf.DeltaAngle(from, (float)radians * Mathf.Rad2Deg);
 	}
 	
 	// The HUD's lines, then each live object with its position, heading and colour.

@@ -120,7 +120,7 @@ public class GameTests {
 		for (int frame = 0; frame < 480; frame++) {
 			Example.Do("wait 0.0167");
 			for (int i = 0; i < crowd.Length; i++) {
-				float heading = crowd[i].transform.rotation.eulerAngles.y, step = ((heading - last[i]) % 360 + 540) % 360 - 180;
+				float heading = crowd[i].transform.rotation.eulerAngles.y, step = Mathf.DeltaAngle(last[i], heading);
 				turn[i] = step * turn[i] > 0 ? turn[i] + step : step;
 				Assert.InRange(turn[i], -180.5f, 180.5f);
 				last[i] = heading;
@@ -217,7 +217,7 @@ public class GameTests {
 			Example.Do("wait 0.0167");
 			Assert.NotEqual(before, icon.localRotation);
 			Vector3 d = GameObject.Find("Main Camera").transform.position - icon.position;
-			Assert.InRange((icon.rotation.eulerAngles.y - System.Math.Atan2(d.x, d.z) * 180 / System.Math.PI + 540) % 360 - 180, -2, 2);
+			Assert.InRange(Mathf.DeltaAngle(Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg, icon.rotation.eulerAngles.y), -2, 2);
 		}
 	}
 	
